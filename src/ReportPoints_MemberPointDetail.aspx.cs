@@ -98,7 +98,7 @@ public class ReportPoints_MemberPointDetail : System.Web.UI.Page
             compid = "0";
             shopid = "0";
 
-            lbErrorMessage.Text += " - Query String Error : " + Ex.ToString() + "<br>";
+            lbErrorMessage.Text += " - Query String Error : " + Server.HtmlEncode(Ex.Message) + "<br>";
         }
 
         try
@@ -109,7 +109,7 @@ public class ReportPoints_MemberPointDetail : System.Web.UI.Page
         }
         catch (Exception Ex)
         {
-            lbErrorMessage.Text += " - Server Connection Error : " + Ex.ToString() + "<br>";
+            lbErrorMessage.Text += " - Server Connection Error : " + Server.HtmlEncode(Ex.Message) + "<br>";
         }
 
         // The report is built only on the first request. On a postback the rendered HTML relies on
@@ -310,7 +310,7 @@ public class ReportPoints_MemberPointDetail : System.Web.UI.Page
         }
         catch (Exception Ex)
         {
-            lbErrorMessage.Text += " - Bind Report Error : " + Ex.ToString() + "<br>";
+            lbErrorMessage.Text += " - Bind Report Error : " + Server.HtmlEncode(Ex.Message) + "<br>";
         }
 
         // The leading "</tr>" has no open row to close, because every row is closed above.

@@ -60,8 +60,10 @@ stop
 serve 1 18081
 get '?TransactionID=100&ComputerID=2&ShopID=1'
 check 'answers when the database is down' 'HTTP 200'
-check 'connection error' ' - Server Connection Error : '
-check 'query error' ' - Bind Report Error : '
+# The error label holds each error's message alone, without the exception's type or stack trace.
+down='Unable to connect to any of the specified MySQL hosts<br>'
+check 'connection error' " - Server Connection Error : $down"
+check 'query error' " - Bind Report Error : $down"
 check 'header row alone when the database is down' "$headeronly"
 stop
 
