@@ -239,15 +239,13 @@ public class ReportPoints_MemberPointDetail : System.Web.UI.Page
 
             if (dt.Rows.Count > 0)
             {
-                // The second test reads Session["langID"]. Session keys are case-insensitive in
-                // the default ASP.NET session state, so this is the same value. If LangID is
-                // neither "1" nor "2", langtext is never set and the date line below throws, which
-                // sends control to the catch.
+                // If LangID is neither "1" nor "2", langtext is never set and the date line below
+                // throws, which sends control to the catch.
                 if (Convert.ToString(Session["LangID"]) == "1")
                 {
                     this.ViewState["langtext"] = "en-US";
                 }
-                else if (Convert.ToString(Session["langID"]) == "2")
+                else if (Convert.ToString(Session["LangID"]) == "2")
                 {
                     this.ViewState["langtext"] = "th-TH";
                 }
