@@ -191,9 +191,9 @@ public class ReportPoints_MemberPointDetail : System.Web.UI.Page
         builder.Append("<table width=\"100%\" class=\"report\" border=\"1\" cellpadding=\"4\" cellspacing=\"0\" ><tr>");
         // A language id other than 1 or 2 leaves the header labels and the total text unset and
         // writes no header cells.
-        int Lang_Default = Convert.ToInt32(Session["LangID"]);
+        int langID = Convert.ToInt32(Session["LangID"]);
 
-        switch (Lang_Default)
+        switch (langID)
         {
             case 1:
                 headerT.InnerText = header_text[0];
