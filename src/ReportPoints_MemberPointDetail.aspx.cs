@@ -71,7 +71,7 @@ public class ReportPoints_MemberPointDetail : System.Web.UI.Page
             }
             else
             {
-                transid = Request.QueryString["TransactionID"].ToString();
+                transid = Request.QueryString["TransactionID"];
             }
 
             if (Request.QueryString["ComputerID"] == null)
@@ -80,7 +80,7 @@ public class ReportPoints_MemberPointDetail : System.Web.UI.Page
             }
             else
             {
-                compid = Request.QueryString["ComputerID"].ToString();
+                compid = Request.QueryString["ComputerID"];
             }
 
             if (Request.QueryString["ShopID"] == null)
@@ -89,7 +89,7 @@ public class ReportPoints_MemberPointDetail : System.Web.UI.Page
             }
             else
             {
-                shopid = Request.QueryString["ShopID"].ToString();
+                shopid = Request.QueryString["ShopID"];
             }
         }
         catch (Exception Ex) 
@@ -139,9 +139,7 @@ public class ReportPoints_MemberPointDetail : System.Web.UI.Page
     /// </summary>
     string SqlCommand(string TransID, string ComID,string ShopID)
     {
-        string SqlCommand = "";
-
-        SqlCommand = "SELECT * FROM ( ";
+        string SqlCommand = "SELECT * FROM ( ";
         SqlCommand += "SELECT ot.*, od.Amount, od.IsCreateVoucherCoupon, od.PointPerUnit, od.TotalPoint, p.ProductCode AS ObjectCode, p.ProductName AS ObjectName, dt.DocumentTypeHeader, m.MemberFirstName, m.MemberLastName ";
         SqlCommand += "FROM redeempointordertransaction AS ot ";
         SqlCommand += "LEFT JOIN redeempointorderdetail AS od ON ot.TransactionID=od.TransactionID AND ot.ComputerID=od.ComputerID ";
@@ -233,9 +231,7 @@ public class ReportPoints_MemberPointDetail : System.Web.UI.Page
         // and shown with whatever rows were built before the failure.
         try
         {
-            DataTable dt = new DataTable();
-
-            dt = objDB.List(SqlCommand(TransID,ComID,ShopID), objCon);
+            DataTable dt = objDB.List(SqlCommand(TransID,ComID,ShopID), objCon);
 
             if (dt.Rows.Count > 0)
             {
